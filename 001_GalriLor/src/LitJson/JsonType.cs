@@ -1,0 +1,18 @@
+namespace LitJson
+{
+    /// <summary>
+    /// The kind of value a JSON node holds; None means no value type has been set.
+    /// </summary>
+    public enum JsonType
+    {
+        None,
+
+        Object,
+        Array,
+        String,
+        Int,
+        Long,
+        Double,
+        Boolean
+    }
+}

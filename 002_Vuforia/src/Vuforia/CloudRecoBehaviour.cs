@@ -1,0 +1,9 @@
+namespace Vuforia
+{
+    /// <summary>
+    /// A CloudRecoBehaviour implements Cloud Recognition functionality.
+    /// </summary>
+    public class CloudRecoBehaviour : CloudRecoAbstractBehaviour
+    {
+    }
+}
