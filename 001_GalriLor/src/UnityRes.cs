@@ -10,6 +10,8 @@ namespace GalriLor
         /// </summary>
         ASSET,
         PREFAB,
+        ASSET_PREFAB = PREFAB,
+        GAMEOBJECT = PREFAB,
     }
 
     public delegate void ResLoadCallBack(LoadItem item);

@@ -94,7 +94,7 @@ public class GlobalData : Singleton<GlobalData>
         {
             JsonData js = JsonMapper.ToObject(www.text);
 
-            if(js.Contains("result") && js["result"].Contains("timestamp"))
+            if(js.ContainsKey("result") && js["result"].ContainsKey("timestamp"))
             {
                 try
                 {

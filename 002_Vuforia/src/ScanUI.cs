@@ -2,7 +2,6 @@ using GalriLor;
 using LitJson;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Networking;
 using UnityEngine.UI;
 
 

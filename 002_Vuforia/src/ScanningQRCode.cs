@@ -5,7 +5,6 @@ using GalriLor;
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Networking;
 using ZXing;
 using ZXing.QrCode;
 

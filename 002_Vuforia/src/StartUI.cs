@@ -3,7 +3,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using GalriLor;
 using LitJson;
-using UnityEngine.Networking;
 using System.Collections;
 
 //-----------------------------------------------
@@ -53,8 +52,8 @@ public class StartUI : UIBase {
         if(www.isDone && string.IsNullOrEmpty(www.error)) {
             JsonData js = JsonMapper.ToObject(www.text);
 
-            if(js.Contains("result")) {
-                if(js["result"].Contains("timestamp")) {
+            if(js.ContainsKey("result")) {
+                if(js["result"].ContainsKey("timestamp")) {
                     try {
                         m_timeStamp = long.Parse(js["result"]["timestamp"].ToString());
                     } catch {
