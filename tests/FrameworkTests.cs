@@ -1,4 +1,9 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
 using GalriLor;
 using UnityEngine;
 using Xunit;
@@ -41,5 +46,155 @@ public class FrameworkTests
         Assert.NotNull(baike.MyDisplay);
         Assert.NotNull(help.MyDisplay);
         Assert.True(World.OnScreen("BaikeUI_BackBtn") && World.OnScreen("HelpUI_NextBtn"));
+    }
+}
+
+public class FrameworkJobTests
+{
+    [Fact]
+    public void AnAssetBundleLoadsThroughWWWFromTheAppsPackageAndALaterRequestJoinsIt()
+    {
+        World.Reset();
+        Directory.CreateDirectory(Path.GetDirectoryName(Application.dataPath));
+        File.Delete(Application.dataPath);
+        using (ZipArchive zip = ZipFile.Open(Application.dataPath, ZipArchiveMode.Create))
+            using (StreamWriter w = new StreamWriter(zip.CreateEntry("StreamingAssets/planets").Open()))
+                w.Write("bundle");
+        ResourceManager res = Singleton<ResourceManager>.Instance;
+        res.Init();
+        List<LoadItem> answers = new List<LoadItem>();
+        res.AddLoadItem("planets", answers.Add, ResourceType.ASSET);
+        res.AddLoadItem("planets", answers.Add, ResourceType.ASSET);
+        Assert.Empty(answers);
+        EngineHost.Run(0.5f);
+        Assert.Equal(2, answers.Count);
+        Assert.Same(answers[0], answers[1]);
+        Assert.True(answers[0].ResAsset is AssetBundle, answers[0].ResWWW.error);
+        res.AddLoadItem("planets", answers.Add, ResourceType.ASSET);
+        Assert.Same(answers[0], answers[2]);
+
+        res.AddLoadItem("missing", answers.Add, ResourceType.ASSET);
+        EngineHost.Run(0.5f);
+        Assert.Null(answers[3].ResAsset);
+        Assert.NotNull(answers[3].ResWWW.error);
+    }
+
+    [Fact]
+    public void AudioManagerPlaysMusicOnceByNameWithPauseResumeStopAndRemove()
+    {
+        World.StartApp();
+        AudioManager audio = Singleton<AudioManager>.Instance;
+        Assert.Equal(new[] { "earth01", "earth02", "earth-cn", "earth-en" }, audio.StarAudio[AudioGroup.EARTH].Select(i => i.GetName));
+        List<string> finished = new List<string>();
+        Singleton<EventCenter>.Instance.RegisterEvent(new EventListener(EventIDDefine.MusicPlayFinish, e => finished.Add(e.GetContent<string>())));
+
+        audio.PauseMusic("appbg");
+        Assert.False(audio.IsMusicPlaying("appbg"));
+        audio.PlayMusic("appbg");
+        audio.AddMusic(GameObject.Find("GameMain"), "appbg");
+        Assert.True(audio.IsMusicPlaying("appbg"));
+        Assert.Single(GameObject.Find("GameMain").GetComponentsInChildren<AudioSourcePlay>(true));
+
+        audio.AddMusic("earth01");
+        audio.AddMusic("no such sound");
+        audio.AddAudioClip(this, "public02");
+        EngineHost.Run(1.2f);
+        Assert.Equal(new[] { "earth01" }, finished);
+        Assert.False(audio.IsMusicPlaying("earth01"));
+        Assert.True(audio.IsMusicPlaying("appbg"));
+
+        audio.StopMusic("appbg");
+        Assert.False(audio.IsMusicPlaying("appbg"));
+        audio.AddMusic("earth02");
+        audio.RemoveMusic();
+        EngineHost.Frame();
+        Assert.Null(GameObject.Find("earth02"));
+        Assert.False(audio.IsMusicPlaying("earth02"));
+    }
+
+    [Fact]
+    public void EventCenterSendsInOrderToTheListenersRegisteredWhenTheSendBegan()
+    {
+        World.Reset();
+        EventCenter center = Singleton<EventCenter>.Instance;
+        List<string> calls = new List<string>();
+        EventListener b = new EventListener("X", e => calls.Add("b"));
+        EventListener a = new EventListener("X", e => { calls.Add("a:" + e.GetContent<string>()); center.UnRegisterEvent(b); });
+        center.RegisterEvent(a);
+        center.RegisterEvent(b);
+        center.SendEvent("X", null, "one");
+        center.SendEvent("X", null, "two");
+        center.SendEvent("Y");
+        Assert.Equal(new[] { "a:one", "b", "a:two" }, calls);
+
+        GameObject go = new GameObject("listener");
+        TestAPI mono = go.AddComponent<TestAPI>();
+        mono.RegisterMessage("Z", e => calls.Add("z1"));
+        mono.RegisterMessage("Z", e => calls.Add("z2"));
+        center.SendEvent("Z");
+        mono.UnRegisterAllMessage();
+        center.SendEvent("Z");
+        Assert.Equal("z1", calls.Last());
+        Assert.Equal(4, calls.Count);
+    }
+
+    [Fact]
+    public void ThePoolKeepsSevenEntriesAndEvictsAStaleOneFirstElseTheLeastRead()
+    {
+        ObjectPoolManager<string, string> pool = new ObjectPoolManager<string, string>();
+        for (int i = 0; i < 7; i++)
+            pool["k" + i] = "v" + i;
+        for (int i = 0; i < 7; i++)
+            for (int reads = 0; reads < (i == 3 ? 1 : 3); reads++)
+                Assert.Equal("v" + i, pool["k" + i]);
+        pool["k7"] = "v7";
+        Assert.Null(pool["k3"]);
+        Assert.Equal("v7", pool["k7"]);
+
+        pool.LoseTime = -1;
+        pool["k8"] = "v8";
+        Assert.Null(pool["k0"]);
+        Assert.Equal("v1", pool["k1"]);
+    }
+
+    [Fact]
+    public void TimeUtilsConvertsUnixTimeBothWaysAndComparesDaysAndWeeks()
+    {
+        long now = TimeUtils.DateTimeToUnix(DateTime.Now);
+        Assert.Equal(now, TimeUtils.DateTimeToUnix(TimeUtils.UnixToDateTime(now)));
+        Assert.Equal(TimeUtils.DateTimeToUnix(new DateTime(2016, 9, 25, 8, 30, 0)), TimeUtils.DateTimeToUnix(2016, 9, 25, 8, 30));
+        Assert.True(TimeUtils.IsSameDay(now));
+        Assert.False(TimeUtils.IsSameDay(now - 86400));
+        DateTime monday = new DateTime(2026, 12, 14);
+        Assert.True(TimeUtils.IsSameWeekd(monday, monday.AddDays(2)));
+        Assert.False(TimeUtils.IsSameWeekd(monday.AddDays(5), monday.AddDays(6)));
+        Assert.False(TimeUtils.IsSameWeekd(monday, monday.AddDays(7)));
+    }
+
+    private IEnumerator Count(List<string> log, string name)
+    {
+        while (true)
+        {
+            log.Add(name);
+            yield return null;
+        }
+    }
+
+    [Fact]
+    public void EnumeratorManagerRunsCoroutinesPerOwnerAndStopsAnOwnersTogether()
+    {
+        World.Reset();
+        List<string> log = new List<string>();
+        object a = "owner a", b = "owner b";
+        Singleton<EnumeratorManager>.Instance.StartCoroutine(Count(log, "a1"), a);
+        Singleton<EnumeratorManager>.Instance.StartCoroutine(Count(log, "a2"), a);
+        Singleton<EnumeratorManager>.Instance.StartCoroutine(Count(log, "b"), b);
+        EngineHost.Frame();
+        Singleton<EnumeratorManager>.Instance.StopAllCoroutines(a);
+        log.Clear();
+        EngineHost.Run(0.2f);
+        Assert.NotEmpty(log);
+        Assert.All(log, name => Assert.Equal("b", name));
+        Assert.Null(GameObject.Find("owner a"));
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -12,12 +13,15 @@ using Xunit;
 /// </summary>
 public static class World
 {
-    public static string Reset()
+    private static readonly Dictionary<FieldInfo, object> s_initial = new Dictionary<FieldInfo, object>();
+
+    public static string Reset(string dir = null)
     {
-        string dir = Path.Combine(Path.GetTempPath(), "arcards-tests", Guid.NewGuid().ToString("N"));
+        dir = dir ?? Path.Combine(Path.GetTempPath(), "arcards-tests", Guid.NewGuid().ToString("N"));
         EngineHost.Reset(dir);
-        EngineHost.DataPath = AppContext.BaseDirectory;
-        foreach (Assembly a in new[] { typeof(GameMain).Assembly, typeof(Vuforia.TrackerManager).Assembly, typeof(Umeng.Analytics).Assembly })
+        // On the phone, Application.dataPath is the app's package file; the app reads it once.
+        EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "arcards-tests", "app.apk");
+        foreach (Assembly a in new[] { typeof(GameMain).Assembly, typeof(Vuforia.TrackerManager).Assembly })
         {
             foreach (Type t in a.GetTypes())
             {
@@ -28,24 +32,38 @@ public static class World
                     ResetStatics(t.BaseType);
             }
         }
+        Umeng.Analytics.Calls.Clear();
         return dir;
     }
 
+    /// <summary>Static fields go back to the values they had before the first test ran.</summary>
     private static void ResetStatics(Type t)
     {
         foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-            if (!f.IsLiteral && !f.IsInitOnly)
-                f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-        if (t.TypeInitializer != null)
-            t.TypeInitializer.Invoke(null, null);
+        {
+            if (f.IsLiteral || f.IsInitOnly)
+                continue;
+            object initial;
+            if (!s_initial.TryGetValue(f, out initial))
+                s_initial[f] = initial = f.GetValue(null);
+            f.SetValue(null, initial);
+        }
     }
 
     /// <summary>The app started as the host starts it: the Main scene built and one frame run.</summary>
-    public static void StartApp()
+    public static string StartApp(string dir = null)
     {
-        Reset();
+        dir = Reset(dir);
         EngineHost.SceneBuilders["Main"] = Player.BuildMainScene;
         EngineHost.LoadScene("Main");
+        EngineHost.Frame();
+        return dir;
+    }
+
+    /// <summary>A click, and the frame in which Unity's event system would have delivered it.</summary>
+    public static void Click(string name)
+    {
+        Assert.True(EngineHost.Click(name), "nothing to click named " + name);
         EngineHost.Frame();
     }
 
@@ -56,7 +74,6 @@ public static class World
 
     public static bool OnScreen(string name)
     {
-        GameObject go = GameObject.Find(name);
-        return go != null;
+        return GameObject.Find(name) != null;
     }
 }

@@ -9,6 +9,8 @@ using System.Reflection;
 using System.Text;
 using UnityEngine.EventSystems;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Tests")]
+
 namespace UnityEngine
 {
     public static class EngineHost
