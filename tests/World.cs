@@ -67,6 +67,14 @@ public static class World
         EngineHost.Frame();
     }
 
+    /// <summary>Frames until the condition holds, for at most the given seconds of game time.</summary>
+    public static bool RunUntil(Func<bool> condition, float seconds)
+    {
+        for (float t = 0; t < seconds && !condition(); t += EngineHost.DeltaTime)
+            EngineHost.Frame();
+        return condition();
+    }
+
     public static bool Logged(string text)
     {
         return EngineHost.Log.Exists(l => l.Contains(text));

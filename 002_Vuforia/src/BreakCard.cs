@@ -350,6 +350,8 @@ public class BreakCard : Singleton<BreakCard>
         }
         else
         {
+            RigisterListener("Roboot_StartPlayEnd", OnStartPlayEnd);
+
             m_roboot.SetActive(true);
 
             RobootControl robootContorl = m_roboot.GetComponent<RobootControl>();

@@ -44,6 +44,8 @@ namespace UnityEngine
             return m.Invoke(m_target, args);
         }
 
+        public override string ToString() { return m_className; }
+
         public void Dispose() { }
     }
 

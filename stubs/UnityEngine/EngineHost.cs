@@ -64,9 +64,11 @@ namespace UnityEngine
             ClearInput();
         }
 
+        /// <summary>Debug.Log's line, from any thread.</summary>
         public static void WriteLog(string line)
         {
-            Log.Add(line);
+            lock (Log)
+                Log.Add(line);
             Console.WriteLine(line);
         }
 
