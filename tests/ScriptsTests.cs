@@ -107,4 +107,81 @@ public class ScriptsTests
         WebCamTexture camera = renderer.material.mainTexture as WebCamTexture;
         Assert.True(camera != null && camera.isPlaying);
     }
+
+    [Fact]
+    public void CameraControlResetsItselfAndTheMainCameraAtTheEndOfTheFrame()
+    {
+        World.Reset();
+        Transform camera = new GameObject("camera") { tag = "MainCamera" }.AddComponent<Camera>().transform;
+        camera.localPosition = new Vector3(1, 2, 3);
+        camera.localEulerAngles = new Vector3(10, 20, 0);
+        GameObject control = new GameObject("control");
+        control.transform.localScale = new Vector3(2, 2, 2);
+        control.AddComponent<CameraControl>();
+        EngineHost.Frame();
+        GalriLor.Singleton<GalriLor.EventCenter>.Instance.SendEvent("Camera_Reset");
+        Assert.Equal(new Vector3(1, 2, 3), camera.localPosition);
+        EngineHost.Frame();
+        Assert.Equal(Vector3.zero, camera.localPosition);
+        Assert.Equal(Vector3.zero, camera.localEulerAngles);
+        Assert.Equal(Vector3.one, control.transform.localScale);
+    }
+
+    [Fact]
+    public void CameraAutoFocusTurnsOnContinuousFocusAfterASecondAndAgainAfterAPause()
+    {
+        World.Reset();
+        new GameObject("focus").AddComponent<CameraAutoFocus>();
+        EngineHost.Run(0.9f);
+        Assert.Equal(CameraDevice.FocusMode.FOCUS_MODE_NORMAL, CameraDevice.Instance.CurrentFocusMode);
+        EngineHost.Run(0.2f);
+        Assert.Equal(CameraDevice.FocusMode.FOCUS_MODE_CONTINUOUSAUTO, CameraDevice.Instance.CurrentFocusMode);
+        CameraDevice.Instance.SetFocusMode(CameraDevice.FocusMode.FOCUS_MODE_NORMAL);
+        EngineHost.ApplicationPause(true);
+        EngineHost.Run(1.1f);
+        Assert.Equal(CameraDevice.FocusMode.FOCUS_MODE_CONTINUOUSAUTO, CameraDevice.Instance.CurrentFocusMode);
+    }
+
+    [Fact]
+    public void SunMonoKeepsItsParticleSizesInStepWithTheSunsScale()
+    {
+        World.Reset();
+        GameObject sun = new GameObject("sun");
+        SunMono mono = sun.AddComponent<SunMono>();
+        ParticleSystem[] glows = new ParticleSystem[3];
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject glow = new GameObject("guang0" + (i + 1));
+            glow.transform.parent = sun.transform;
+            glows[i] = glow.AddComponent<ParticleSystem>();
+            glows[i].startSize = 3 + i;
+        }
+        mono.m_guang01 = glows[0];
+        mono.m_guang02 = glows[1];
+        mono.m_guang03 = glows[2];
+        EngineHost.Frame();
+        sun.transform.localScale = new Vector3(2, 2, 2);
+        EngineHost.Run(1.1f);
+        Assert.Equal(new[] { 6f, 8f, 10f }, glows.Select(g => g.startSize));
+    }
+
+    [Fact]
+    public void ZxingTestTestShowsTheCameraAndDecodesScreenCapturesOnItsOwnThread()
+    {
+        World.Reset();
+        GameObject ui = (GameObject)Object.Instantiate(Resources.Load("UI/QRCodeUI"));
+        ZxingTestTest test = ui.AddComponent<ZxingTestTest>();
+        test.m_test = ui.transform.Find("QRCodeUI_RawImageBg").GetComponent<RawImage>();
+        test.camsx = ui.transform.Find("QRCodeUI_RawImageBg/QRCodeUI_Box").gameObject.AddComponent<RawImage>();
+        test.Rstext = ui.transform.Find("Text").GetComponent<Text>();
+        EngineHost.Frame();
+        WebCamTexture camera = (WebCamTexture)test.camsx.texture;
+        Assert.True(camera.isPlaying);
+        Assert.Same(camera, test.m_test.material.mainTexture);
+        Assert.Equal(0.3125f, test.camsx.uvRect.width);
+        Assert.Equal("www.baidu.com", test.Rstext.text);
+        Assert.Contains(SystemInfo.deviceUniqueIdentifier, EngineHost.Describe());
+        Assert.True(World.RunUntil(() => World.Logged("160000"), 1f));
+        EngineHost.ApplicationQuit();
+    }
 }

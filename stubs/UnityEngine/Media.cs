@@ -61,9 +61,12 @@ namespace UnityEngine
         public string functionName;
     }
 
+    public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
+
     public class AnimationClip : Object
     {
         public float length;
+        public WrapMode wrapMode;
         internal List<AnimationEvent> m_events = new List<AnimationEvent>();
 
         /// <summary>Changes the shared clip: every object playing it gets the event.</summary>
@@ -134,7 +137,11 @@ namespace UnityEngine
                 if (m_current != clip)
                     return;
             }
-            if (m_time >= clip.length)
+            if (m_time >= clip.length && clip.wrapMode == WrapMode.Loop)
+            {
+                m_time -= clip.length;
+            }
+            else if (m_time >= clip.length)
             {
                 m_current = m_queue.Count > 0 ? GetClip(m_queue.Dequeue()) : null;
                 m_time = 0;
