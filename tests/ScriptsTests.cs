@@ -181,7 +181,13 @@ public class ScriptsTests
         Assert.Equal(0.3125f, test.camsx.uvRect.width);
         Assert.Equal("www.baidu.com", test.Rstext.text);
         Assert.Contains(SystemInfo.deviceUniqueIdentifier, EngineHost.Describe());
-        Assert.True(World.RunUntil(() => World.Logged("160000"), 1f));
+        // The decoding thread runs on the clock, not on frames.
+        for (int i = 0; i < 300 && !World.Logged("160000"); i++)
+        {
+            EngineHost.Frame();
+            System.Threading.Thread.Sleep(10);
+        }
+        Assert.True(World.Logged("160000"));
         EngineHost.ApplicationQuit();
     }
 }
