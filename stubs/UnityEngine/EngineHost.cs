@@ -338,8 +338,8 @@ namespace UnityEngine
             return dst;
         }
 
-        /// <summary>A built-in component is copied whole; a script gets its public and
-        /// [SerializeField] fields, as Unity serializes them, and its other fields start anew.</summary>
+        /// <summary>A built-in component is copied whole; a script gets its public fields, as Unity
+        /// serializes them, and its other fields start anew.</summary>
         private static Component CopyComponent(Component src)
         {
             Component dst;
@@ -354,7 +354,7 @@ namespace UnityEngine
                 ((Behaviour)dst).enabled = ((Behaviour)src).enabled;
                 for (Type t = src.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if ((f.IsPublic && !f.IsNotSerialized) || f.IsDefined(typeof(SerializeField)))
+                        if (f.IsPublic && !f.IsNotSerialized)
                             f.SetValue(dst, f.GetValue(src));
             }
             if (dst is Behaviour b)

@@ -340,9 +340,6 @@ namespace UnityEngine
         public SpaceAttribute(float height) { }
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute { }
-
     public class ScriptableObject : Object { }
 
     public class TextAsset : Object

@@ -46,8 +46,6 @@ namespace UnityEngine
             get { return m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale); }
         }
 
-        public Vector3 forward { get { return rotation * new Vector3(0, 0, 1); } }
-
         public Vector3 TransformPoint(Vector3 p)
         {
             return position + rotation * Vector3.Scale(lossyScale, p);
@@ -249,7 +247,7 @@ namespace UnityEngine
                     if (comp is Collider c && !c.m_destroyed && c.enabled && c.Hit(ray, out d) && d < best)
                     {
                         best = d;
-                        hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
+                        hitInfo = new RaycastHit { collider = c };
                     }
                 }
             }
