@@ -141,13 +141,12 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                Exception inner = e.InnerException;
-                StackFrame(inner);
+                LogException(e.InnerException);
                 return null;
             }
         }
 
-        private static void StackFrame(Exception e)
+        private static void LogException(Exception e)
         {
             string where = e.StackTrace == null ? string.Empty : e.StackTrace.Split('\n')[0].Trim();
             WriteLog("ERROR: " + e.GetType().Name + ": " + e.Message + " " + where);
@@ -428,7 +427,7 @@ namespace UnityEngine
                 }
                 catch (Exception e)
                 {
-                    StackFrame(e);
+                    LogException(e);
                     co.m_done = true;
                     return;
                 }
@@ -638,7 +637,7 @@ namespace UnityEngine
                     }
                     catch (Exception e)
                     {
-                        StackFrame(e);
+                        LogException(e);
                     }
                 }
                 return true;

@@ -101,7 +101,7 @@ namespace UnityEngine
             {
                 type = AppDomain.CurrentDomain.GetAssemblies()
                     .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
-                    .FirstOrDefault(t => t.Name == name && typeof(Object).IsAssignableFrom(t) || t.Name == name && t.Namespace == "UnityEngine");
+                    .FirstOrDefault(t => t.Name == name && (typeof(Object).IsAssignableFrom(t) || t.Namespace == "UnityEngine"));
                 s_types[name] = type ?? throw new TypeLoadException("no type " + name + " for a resource");
             }
             return type;
