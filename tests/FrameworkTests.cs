@@ -70,13 +70,21 @@ public class FrameworkJobTests
         Assert.Equal(2, answers.Count);
         Assert.Same(answers[0], answers[1]);
         Assert.True(answers[0].ResAsset is AssetBundle, answers[0].ResWWW.error);
+        // Seven more loads push the finished bundle out of the cache, so asking again loads it again.
+        for (int i = 0; i < 7; i++)
+            res.AddLoadItem("none" + i, item => { });
         res.AddLoadItem("planets", answers.Add, ResourceType.ASSET);
-        Assert.Same(answers[0], answers[2]);
+        EngineHost.Run(0.5f);
+        Assert.Equal(3, answers.Count);
+        Assert.NotSame(answers[0], answers[2]);
+        Assert.True(answers[2].ResAsset is AssetBundle, answers[2].ResWWW.error);
+        res.AddLoadItem("planets", answers.Add, ResourceType.ASSET);
+        Assert.Same(answers[2], answers[3]);
 
         res.AddLoadItem("missing", answers.Add, ResourceType.ASSET);
         EngineHost.Run(0.5f);
-        Assert.Null(answers[3].ResAsset);
-        Assert.NotNull(answers[3].ResWWW.error);
+        Assert.Null(answers[4].ResAsset);
+        Assert.NotNull(answers[4].ResWWW.error);
     }
 
     [Fact]
@@ -167,6 +175,7 @@ public class FrameworkJobTests
         Assert.False(TimeUtils.IsSameDay(now - 86400));
         DateTime monday = new DateTime(2026, 12, 14);
         Assert.True(TimeUtils.IsSameWeekd(monday, monday.AddDays(2)));
+        Assert.True(TimeUtils.IsSameWeekd(monday.AddHours(9), monday.AddHours(18)));
         Assert.False(TimeUtils.IsSameWeekd(monday.AddDays(5), monday.AddDays(6)));
         Assert.False(TimeUtils.IsSameWeekd(monday, monday.AddDays(7)));
     }

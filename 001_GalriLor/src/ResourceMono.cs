@@ -59,6 +59,7 @@ namespace GalriLor
             string path = Config.GetPath + item.ResourceID;
             WWW myWWW = new WWW(path);
             yield return myWWW;
+            m_loadTask.Remove(item.ResourceID);
             item.ResWWW = myWWW;
             item.ResAsset = myWWW.assetBundle;
             item.CallBackFunc();

@@ -68,8 +68,8 @@ public class TimeUtils
         {
             return false;
         }
-        // A start weekday equal to the end weekday returns false, even on the same day.
-        if (BeginWeekDays>=EndWeekDays)
+        // Less than seven days apart, a start weekday after the end weekday means a Sunday lies between.
+        if (BeginWeekDays>EndWeekDays)
         {
             return false;
         }
