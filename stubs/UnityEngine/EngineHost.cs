@@ -351,10 +351,9 @@ namespace UnityEngine
             {
                 dst = (Component)Activator.CreateInstance(src.GetType(), true);
                 ((Behaviour)dst).enabled = ((Behaviour)src).enabled;
-                for (Type t = src.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (f.IsPublic && !f.IsNotSerialized)
-                            f.SetValue(dst, f.GetValue(src));
+                foreach (FieldInfo f in Fields(src.GetType(), typeof(MonoBehaviour)))
+                    if (f.IsPublic && !f.IsNotSerialized)
+                        f.SetValue(dst, f.GetValue(src));
             }
             if (dst is Behaviour b)
             {
@@ -367,16 +366,22 @@ namespace UnityEngine
         /// <summary>References into the copied hierarchy point into the copy.</summary>
         private static void Remap(Component c, Dictionary<Object, Object> map)
         {
-            for (Type t = c.GetType(); t != typeof(Component); t = t.BaseType)
+            foreach (FieldInfo f in Fields(c.GetType(), typeof(Component)))
             {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    Object value = f.GetValue(c) as Object;
-                    Object copy;
-                    if (!ReferenceEquals(value, null) && map.TryGetValue(value, out copy))
-                        f.SetValue(c, copy);
-                }
+                Object value = f.GetValue(c) as Object;
+                Object copy;
+                if (!ReferenceEquals(value, null) && map.TryGetValue(value, out copy))
+                    f.SetValue(c, copy);
             }
+        }
+
+        /// <summary>The instance fields, private ones too, that the type and its bases below
+        /// <paramref name="stopAt"/> declare; null for all of them.</summary>
+        internal static IEnumerable<FieldInfo> Fields(Type type, Type stopAt)
+        {
+            for (Type t = type; t != stopAt; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    yield return f;
         }
 
         private static void SetInScene(GameObject go)

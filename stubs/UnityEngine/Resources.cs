@@ -162,23 +162,16 @@ namespace UnityEngine
             foreach (XmlElement child in e.ChildNodes.OfType<XmlElement>())
             {
                 object item = Build(child, owner, links);
-                FieldInfo list = AllFields(holder.GetType()).First(f => f.FieldType.IsGenericType
+                FieldInfo list = EngineHost.Fields(holder.GetType(), null).First(f => f.FieldType.IsGenericType
                     && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)
                     && f.FieldType.GetGenericArguments()[0].IsInstanceOfType(item));
                 ((IList)list.GetValue(holder)).Add(item);
             }
         }
 
-        private static IEnumerable<FieldInfo> AllFields(Type type)
-        {
-            for (Type t = type; t != null; t = t.BaseType)
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    yield return f;
-        }
-
         private static FieldInfo FindField(Type type, string name)
         {
-            return AllFields(type).FirstOrDefault(f => f.Name == name);
+            return EngineHost.Fields(type, null).FirstOrDefault(f => f.Name == name);
         }
 
         private static void SetField(object target, FieldInfo f, string value, Transform owner, List<Action<GameObject>> links)
