@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -35,6 +36,20 @@ public class FrameworkTests
         Assert.Same(answers[0], answers[1]);
         Assert.Equal("StartUI", answers[0].ResAsset.name);
         Assert.Null(GameObject.Find("StartUI"));
+
+        // A ResourceMono put on the scene's GameMain object: GameMain's Awake reads its Instance first.
+        World.Reset();
+        new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+        new GameObject("UIRoot") { tag = "UIRoot" };
+        GameObject main = new GameObject("GameMain");
+        main.SetActive(false);
+        main.AddComponent<GameMain>();
+        ResourceMono mono = main.AddComponent<ResourceMono>();
+        main.SetActive(true);
+        EngineHost.Frame();
+        Assert.True(main != null && mono != null);
+        Assert.Same(mono, UnitySingleton<ResourceMono>.Instance);
+        Assert.True(World.OnScreen("StartUI_StartBtn"));
     }
 
     [Fact]
@@ -118,6 +133,26 @@ public class FrameworkJobTests
         EngineHost.Frame();
         Assert.Null(GameObject.Find("earth02"));
         Assert.False(audio.IsMusicPlaying("earth02"));
+
+        // A list with a dotted volume, read on a phone whose culture writes a comma, and an entry
+        // in no group before a planet's.
+        string list = Path.Combine(Application.persistentDataPath, "Sounds");
+        Directory.CreateDirectory(Application.persistentDataPath);
+        File.WriteAllText(list + ".xml", "<audios><object id='100' name='ungrouped' resPath='Audio/public02' volume='0.5'/>"
+            + "<object id='101' name='moon03' group='moon' subgroup='x' resPath='Audio/moon02' volume='1'/></audios>");
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            audio.LoadAudio(list, Singleton<ResourceManager>.Instance);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+        Assert.Contains(audio.StarAudio[AudioGroup.MOON], i => i.GetName == "moon03");
+        audio.AddMusic("ungrouped");
+        Assert.Equal(0.5f, GameObject.Find("ungrouped").GetComponent<AudioSource>().volume);
     }
 
     [Fact]
@@ -135,6 +170,13 @@ public class FrameworkJobTests
         center.SendEvent("Y");
         Assert.Equal(new[] { "a:one", "b", "a:two" }, calls);
 
+        // Listeners added one by one are removed too.
+        AddedListener added = new AddedListener();
+        center.SendEvent("W");
+        added.Stop();
+        center.SendEvent("W");
+        Assert.Equal(1, added.Received);
+
         GameObject go = new GameObject("listener");
         TestAPI mono = go.AddComponent<TestAPI>();
         mono.RegisterMessage("Z", e => calls.Add("z1"));
@@ -144,6 +186,27 @@ public class FrameworkJobTests
         center.SendEvent("Z");
         Assert.Equal("z1", calls.Last());
         Assert.Equal(4, calls.Count);
+    }
+
+    private class AddedListener : EventBase
+    {
+        public int Received;
+
+        public AddedListener()
+        {
+            listRst = new List<string>();
+            AddEvent("W");
+        }
+
+        public void Stop()
+        {
+            UnRegisterEvent();
+        }
+
+        protected override void OnEvent(EventMessage evt)
+        {
+            Received++;
+        }
     }
 
     [Fact]

@@ -57,9 +57,9 @@ namespace GalriLor
             }
             if (xnf.HasAttribute("volume") && xnf.GetAttribute("volume") != string.Empty)
             {
-                // The volume is parsed with the current culture's number format, and 0 is used
+                // The volume is written with a dot whatever the phone's culture, and 0 is used
                 // when the attribute is missing.
-                m_volume = float.Parse(xnf.GetAttribute("volume"));
+                m_volume = float.Parse(xnf.GetAttribute("volume"), System.Globalization.CultureInfo.InvariantCulture);
             }
             // The path is relative to a Resources folder and has no file extension.
             audio = (AudioClip)Resources.Load(m_resPath, typeof(AudioClip));
@@ -116,11 +116,11 @@ namespace GalriLor
         public int CompareTo(object obj)
         {
             AudioInfo info = obj as AudioInfo;
-            // Sorts by ascending ID. Equal IDs return 1, never 0.
+            // Sorts by ascending ID. Equal IDs return 0.
             if (m_ID < info.m_ID)
                 return -1;
             else
-                return 1;
+                return m_ID > info.m_ID ? 1 : 0;
         }
     }
 }

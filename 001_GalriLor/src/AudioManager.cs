@@ -95,8 +95,12 @@ namespace GalriLor
                 return;
             if (!m_audioInfos.ContainsKey(audioName))
                 return;
-            // A new object is made under the main camera on every call, even when the music
-            // already exists and is only replayed.
+            // A music already in the table is replayed on its own source, with no new object.
+            if (m_playMusics.ContainsKey(audioName))
+            {
+                m_playMusics[audioName].Play();
+                return;
+            }
             GameObject gObject = new GameObject();
             gObject.name = audioName;
             gObject.transform.parent = Camera.main.transform;
@@ -243,6 +247,9 @@ namespace GalriLor
         public void AddAudioClip(object classObject, string audioName,
             AudioPlayType type = AudioPlayType.one)
         {
+            // Sounds that are unknown or whose clip failed to load get no object.
+            if (audioName == null || !m_audioInfos.ContainsKey(audioName) || m_audioInfos[audioName].GetAudio == null)
+                return;
             // The effect object is placed at the camera position so that linear rolloff does not
             // make it quiet.
             GameObject gObject = new GameObject();
@@ -309,8 +316,8 @@ namespace GalriLor
        private AudioGroup GetAudioGroup(string groupName)
        {
            AudioGroup group = AudioGroup.NULL;
-           // Matching ignores case. A null group name throws here.
-           switch (groupName.ToUpper())
+           // Matching ignores case. An entry without a group is in none.
+           switch ((groupName ?? string.Empty).ToUpper())
            {
                case "EARTH":
                    group = AudioGroup.EARTH;

@@ -81,10 +81,11 @@ namespace GalriLor
             {
                 m_Play = 2;
             }
-            else if (source != null && m_Play == 2 && !source.isPlaying && !loop && AudioStop != null)
+            else if (source != null && m_Play == 2 && !source.isPlaying && !loop)
             {
                 //音乐播放结束后的处理
-                AudioStop(this);
+                if (AudioStop != null)
+                    AudioStop(this);
                 // Runs after the callback, so handlers can still read AudioName.
                 GameObject.Destroy(gameObject);
             }

@@ -39,8 +39,8 @@ namespace GalriLor
         /// </summary>
         protected void UnRegisterEvent()
         {
-            // Does nothing if RegisterEvent has not run.
-            if (!m_registerYet)
+            // Does nothing if neither RegisterEvent nor AddEvent has registered a listener.
+            if (!m_registerYet && m_listeners.Count == 0)
                 return;
             m_registerYet = false;
             if (listRst != null)

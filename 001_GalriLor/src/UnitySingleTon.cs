@@ -43,9 +43,10 @@ namespace GalriLor
              {
                  _instance = this as T;
              }
-             else
+             else if (_instance != this)
              {
-                 // A second instance destroys its whole GameObject, not only this component.
+                 // A second instance destroys its whole GameObject, not only this component. The
+                 // scene instance that Instance found before its Awake is not a second one.
                  Destroy(gameObject);
              }
          }
