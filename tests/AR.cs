@@ -13,15 +13,26 @@ public static class AR
 {
     public static Camera Camera;
 
+    /// <summary>The rocket's clips: assets, shared by every load of the scene, as Unity's are.</summary>
+    private static AnimationClip s_fire, s_launch;
+
     public static void Enter(params string[] cards)
     {
         World.StartApp();
+        s_fire = new AnimationClip { name = "fire", length = 1 };
+        s_launch = new AnimationClip { name = "launch", length = 2 };
         EngineHost.SceneBuilders["ARScene"] = () =>
         {
             Camera = new GameObject("AR Camera") { tag = "MainCamera" }.AddComponent<Camera>();
             for (int i = 0; i < cards.Length; i++)
                 Card(cards[i], new Vector3(-3 + 3 * i, 0, 10));
         };
+        Load();
+    }
+
+    /// <summary>The AR scene opened from StartUI as the activated Start opens it.</summary>
+    public static void Load()
+    {
         Singleton<UIManager>.Instance.RemoveUI<StartUI>();
         Singleton<GlobalMark>.Instance.SceneName = "ARScene";
         Singleton<UIManager>.Instance.AddUI<LoadingUI>();
@@ -45,10 +56,10 @@ public static class AR
             model.AddComponent<BoxCollider>();
             GameObject rocket = new GameObject("rocket");
             rocket.transform.parent = model.transform;
-            rocket.AddComponent<Animation>().m_player.m_clips.Add(new AnimationClip { name = "fire", length = 1 });
+            rocket.AddComponent<Animation>().m_player.m_clips.Add(s_fire);
             new GameObject("effect").transform.parent = rocket.transform;
             GameObject animator = new GameObject("rocketAnimator");
-            animator.AddComponent<Animator>().m_player.m_clips.Add(new AnimationClip { name = "launch", length = 2 });
+            animator.AddComponent<Animator>().m_player.m_clips.Add(s_launch);
             animator.AddComponent<RockectAnimatorMonoBrhaviour>();
         }
         else

@@ -200,8 +200,9 @@ public class ARTests
         Assert.True(World.RunUntil(() => AR.Playing(clip + 1), 1f));
         Assert.False(eclipse.transform.Find("line").gameObject.activeSelf);
 
+        Texture screen = GameObject.Find("EclipseUI_RawImg").GetComponent<RawImage>().texture;
         World.Click("EclipseUI_BackBtn");
-        Assert.True(eclipse == null);
+        Assert.True(eclipse == null && screen == null);
         Assert.False(AR.Playing(clip + 1));
         Assert.True(World.OnScreen("DetailUI_RishiBtn"));
     }
@@ -242,6 +243,22 @@ public class ARTests
         Assert.True(World.RunUntil(() => World.OnScreen("ScanUI_BackBtn"), 2.1f));
         Assert.False(Singleton<GlobalMark>.Instance.IsBreakCard);
         Assert.False(World.OnScreen("rocketAnimator"));
+
+        // The clips are shared: a second flight, and one after the scene is entered again, end once each.
+        int fireEnds = 0, flightEnds = 0;
+        Singleton<EventCenter>.Instance.RegisterEvent(new EventListener("Rocket_FireEnd", e => fireEnds++));
+        Singleton<EventCenter>.Instance.RegisterEvent(new EventListener("RocketAnimator_End", e => flightEnds++));
+        for (int flight = 0; flight < 2; flight++)
+        {
+            AR.Lift("Rocket01");
+            World.Click("DetailUI_FireBtn");
+            Assert.True(World.RunUntil(() => World.OnScreen("ScanUI_BackBtn"), 3.2f));
+            World.Click("ScanUI_BackBtn");
+            Assert.True(World.RunUntil(() => World.OnScreen("StartUI_StartBtn"), 6f));
+            AR.Load();
+        }
+        Assert.Equal(2, fireEnds);
+        Assert.Equal(2, flightEnds);
     }
 
     [Fact]

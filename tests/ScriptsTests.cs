@@ -48,11 +48,13 @@ public class ScriptsTests
         GameObject holder = new GameObject("holder");
         GameObject model = new GameObject("model") { tag = GlobalUtils.RotateTag };
         model.transform.parent = holder.transform;
+        model.transform.eulerAngles = new Vector3(30, 0, 0);
         holder.AddComponent<TestRotate>();
         EngineHost.Frame();
         EngineHost.Drag(200, 0);
         Vector3 turned = model.transform.eulerAngles;
         Assert.NotEqual(0f, turned.y);
+        Assert.Equal(30f, turned.x, 2);
         Assert.Equal(Vector3.zero, holder.transform.eulerAngles);
         EngineHost.Run(0.5f);
         Assert.Equal(turned, model.transform.eulerAngles);

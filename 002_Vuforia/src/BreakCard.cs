@@ -287,12 +287,13 @@ public class BreakCard : Singleton<BreakCard>
 
             Animation anim = tf.GetComponent<Animation>();
 
-            // The event is added to the shared clip on every fire, at the clip's full length, so
-            // its end handler is called when playback finishes.
+            // The event is added to the shared clip once, at the clip's full length, so its end
+            // handler is called once when playback finishes.
             AnimationEvent evnet = new AnimationEvent();
             evnet.time = anim["fire"].length;
             evnet.functionName = "OnFireEnd";
-            anim.GetClip("fire").AddEvent(evnet);
+            if (!System.Array.Exists(anim.GetClip("fire").events, e => e.functionName == evnet.functionName))
+                anim.GetClip("fire").AddEvent(evnet);
 
 
             if (tf != null && tf.GetComponent<Animation>() != null)

@@ -117,6 +117,8 @@ public class EclipseUI : UIBase
             Object.Destroy(m_object);
             m_object = null;
         }
+        // Each opening makes its own render texture, so it goes with the screen.
+        Object.Destroy(m_renderTexture);
     }
 
     protected override void OnEvent(EventMessage evt)

@@ -131,12 +131,11 @@ public class ModelRotateOp : MonoBehaviour
         Vector3 _currVec = m_tram.eulerAngles;
 
         Vector3 _desc = _currVec;
-        Vector3 rotVec = new Vector3(-x, 0f, 0f);
-        // Y rotation is applied only when isRotateX is true. Its comment above describes up-down
-        // rotation, so the two don't match.
+        Vector3 rotVec = new Vector3(0f, y, 0f);
+        // Up-down rotation, about the X axis, is applied only when isRotateX is true.
         if (isRotateX == true)
         {
-            rotVec.y = y;
+            rotVec.x = -x;
         }
         _desc = Vector3.Slerp(_desc,rotVec, 0.2f);
         m_tram.Rotate(rotVec, _space);

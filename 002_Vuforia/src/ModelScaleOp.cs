@@ -43,18 +43,19 @@ public class ModelScaleOp : MonoBehaviour
         {
             if (Input.GetTouch(0).phase == TouchPhase.Began)
             {
+                oldPos1 = Input.GetTouch(0).position;
             }
 
             if (Input.GetTouch(1).phase == TouchPhase.Began)
             {
+                oldPos2 = Input.GetTouch(1).position;
             }
             if (Input.GetTouch(0).phase == TouchPhase.Moved ||
                 Input.GetTouch(1).phase == TouchPhase.Moved)
             {
                 newPos1 = Input.GetTouch(0).position;
                 newPos2 = Input.GetTouch(1).position;
-                // oldPos1/oldPos2 hold the previous move's touches. On the first move after start
-                // they are still zero vectors, so that first comparison is against the origin.
+                // oldPos1/oldPos2 hold the previous move's touches, or where the fingers went down.
                 if (IsEnlarge(oldPos1, oldPos2, newPos1, newPos2))
                 {
                     // Each move step changes Z by deltaTime*stepZ. At 60 fps that is 20/60, about

@@ -255,8 +255,6 @@ public class MoonEclipseMono : MonoBehaviour
         HideMoon01To02();
         StartYueshi();
         ResumeMoonRotate();
-
-        Singleton<AudioManager>.Instance.AddMusic("mooneclipse01");
         
         StopCoroutine("LoopAnimate");
     }

@@ -298,6 +298,7 @@ public class RobootControl : MonoBase
         int _index = m_index - 1;
         if (_index < 0)
         {
+            StopAllCoroutines();
             return;
         }
         string _name = m_audioList[_index % m_audioList.Count];

@@ -18,8 +18,9 @@ public class RockectAnimatorMonoBrhaviour : MonoBehaviour
             AnimationEvent _evnet = new AnimationEvent();
             _evnet.time = _clips[0].length;
             _evnet.functionName = "OnFireEnd";
-            // AddEvent changes the shared clip, so each Awake adds another event to it.
-            _clips[0].AddEvent(_evnet);
+            // AddEvent changes the shared clip, so an Awake adds the event only when no earlier one did.
+            if (!System.Array.Exists(_clips[0].events, e => e.functionName == _evnet.functionName))
+                _clips[0].AddEvent(_evnet);
         }
         this.gameObject.SetActive(false);
     }

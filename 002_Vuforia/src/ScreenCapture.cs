@@ -31,7 +31,8 @@ public class ScreenCapture : Singleton<ScreenCapture>
         _texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0, true);
         _texture.Apply();
         yield return _texture;
-        byte[] _bytes = _texture.EncodeToPNG();
+        byte[] _bytes = _texture.EncodeToJPG();
+        GameObject.Destroy(_texture);
         SaveImg(_bytes);
     }
 
@@ -55,7 +56,8 @@ public class ScreenCapture : Singleton<ScreenCapture>
         _texture.ReadPixels(_rect, 0, 0, true);
         _texture.Apply();
         yield return _texture;
-        byte[] _bytes = _texture.EncodeToPNG();
+        byte[] _bytes = _texture.EncodeToJPG();
+        GameObject.Destroy(_texture);
         SaveImg(_bytes);
     }
 
@@ -84,6 +86,9 @@ public class ScreenCapture : Singleton<ScreenCapture>
             Texture2D _texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
             if (m_sprite != null)
             {
+                // The previous capture's sprite and its screen-sized texture go before the new one.
+                GameObject.Destroy(m_sprite.texture);
+                GameObject.Destroy(m_sprite);
                 m_sprite = null;
             }
             // The sprite shares the texture, so it shows the pixels read just below.
@@ -113,9 +118,9 @@ public class ScreenCapture : Singleton<ScreenCapture>
             Directory.CreateDirectory(Config.GetPhotoPath);
         }
         DateTime _nowTime = DateTime.Now;
-        // Name parts are not zero-padded, so different times can give the same name. For example,
-        // 1:11 and 11:1 both give "111". Captures within the same second overwrite each other.
-        string _name = Config.GetPhotoPath + "/" + string.Format("arposter{0}{1}{2}{3}{4}{5}.jpg", _nowTime.Year, _nowTime.Month, _nowTime.Day, _nowTime.Hour, _nowTime.Minute, _nowTime.Second); ;
+        // Name parts are zero-padded, so different times give different names. Captures within
+        // the same second overwrite each other.
+        string _name = Config.GetPhotoPath + "/" + string.Format("arposter{0}{1:D2}{2:D2}{3:D2}{4:D2}{5:D2}.jpg", _nowTime.Year, _nowTime.Month, _nowTime.Day, _nowTime.Hour, _nowTime.Minute, _nowTime.Second); ;
         File.WriteAllBytes(_name, bytes);
         if (IsFileExistByPath(_name))
         {

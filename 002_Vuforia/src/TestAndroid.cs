@@ -42,7 +42,8 @@ public class TestAndroid : MonoBehaviour
 
                 if (p!= null)
                 {
-                    p.Call("colseSelf");
+                    p.CallStatic("colseSelf");
+                    p.Dispose();
                 }
                 else
                 {

@@ -61,4 +61,11 @@ public class TestHttp : MonoBehaviour
 	void Update () 
     {
 	}
+
+    void OnDestroy()
+    {
+        // Frees the device camera.
+        if (webCam != null)
+            webCam.Stop();
+    }
 }

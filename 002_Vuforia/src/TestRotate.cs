@@ -54,10 +54,9 @@ public class TestRotate : MonoBehaviour
 
             Vector3 oldAngle = m_tran.eulerAngles;
             Vector3 newAngle = oldAngle;
-            // Blends the current euler angles toward the drag vector and applies the result as a
-            // further world-space rotation each frame.
             newAngle = Vector3.Slerp(newAngle, angle, 0.2f);
-            m_tran.Rotate(newAngle, Space.World);
+            // Turns by the drag alone, in world space, as RotateControl does.
+            m_tran.Rotate(angle, Space.World);
         }
     }
 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class UmengManager : MonoBehaviour
 {
-    private bool isPause = true;
+    private bool isPause = false;
     // Use this for initialization  
     void Start()
     {
@@ -12,11 +12,14 @@ public class UmengManager : MonoBehaviour
 
 
     /// <summary>
-    /// The flag takes no pause state from Unity. Each call just flips it, so after Start's onResume
-    /// the calls go onPause, onResume, and so on.
+    /// The flag keeps the pause state that Unity gives. Unity also calls this with false as the
+    /// object starts, so only a change is reported: a pause with onPause, a resume with onResume.
     /// </summary>
-    void OnApplicationPause()
+    void OnApplicationPause(bool pauseStatus)
     {
+        if (pauseStatus == isPause)
+            return;
+        isPause = pauseStatus;
         if (isPause)
         {
             Umeng.Analytics.onPause();
@@ -25,7 +28,6 @@ public class UmengManager : MonoBehaviour
         {
             Umeng.Analytics.onResume(Umeng.Analytics.AppKey, Umeng.Analytics.ChannelId);
         }
-        isPause = !isPause;
     }
 
     void OnApplicationQuit()

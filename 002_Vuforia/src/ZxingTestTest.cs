@@ -235,10 +235,12 @@ public class ZxingTestTest : MonoBehaviour
 
         tt.Apply();
 
-        c = tt.GetPixels32();
-
+        // The size is set before the frame, which the decode thread takes as soon as c is set.
         cw = w;
         ch = h;
+
+        c = tt.GetPixels32();
+        Destroy(tt);
     }
 
     private void DecodeQR()
@@ -286,7 +288,8 @@ public class ZxingTestTest : MonoBehaviour
             }
             catch
             {
-                // ignore errors, try again
+                // ignore errors, try again with a new frame
+                c = null;
             }
         }
     }

@@ -20,7 +20,13 @@ namespace UnityEngine
             m_target = target;
         }
 
-        public void Call(string methodName, params object[] args) { Invoke(methodName, args); }
+        public void Call(string methodName, params object[] args)
+        {
+            // On a class handle an instance call goes to the java.lang.Class object, which has no such method.
+            if (this is AndroidJavaClass)
+                throw new MissingMethodException(m_className, "non-static " + methodName);
+            Invoke(methodName, args);
+        }
 
         public T Call<T>(string methodName, params object[] args) { return (T)Invoke(methodName, args); }
 

@@ -527,6 +527,8 @@ namespace UnityEngine
                 if (b is MonoBehaviour && !b.m_started && StillLive(b))
                 {
                     b.m_started = true;
+                    // Unity tells each behaviour as it starts that the app is not paused.
+                    SendTo(b, "OnApplicationPause", false);
                     SendTo(b, "Start");
                 }
             }

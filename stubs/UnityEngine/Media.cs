@@ -69,6 +69,8 @@ namespace UnityEngine
         public WrapMode wrapMode;
         internal List<AnimationEvent> m_events = new List<AnimationEvent>();
 
+        public AnimationEvent[] events { get { return m_events.ToArray(); } }
+
         /// <summary>Changes the shared clip: every object playing it gets the event.</summary>
         public void AddEvent(AnimationEvent evt)
         {
