@@ -52,9 +52,6 @@ public class TestRotate : MonoBehaviour
         {
             angle = new Vector3(x, -y, 0);
 
-            Vector3 oldAngle = m_tran.eulerAngles;
-            Vector3 newAngle = oldAngle;
-            newAngle = Vector3.Slerp(newAngle, angle, 0.2f);
             // Turns by the drag alone, in world space, as RotateControl does.
             m_tran.Rotate(angle, Space.World);
         }
