@@ -126,7 +126,7 @@ namespace GalriLor
                 while (displayProgress < toProgress)
                 {
                     displayProgress++;
-                    Singleton<EventCenter>.Instance.SendEvent("LoadingUI_UpdateProgress", this, displayProgress);
+                    Singleton<EventCenter>.Instance.SendEvent(EventIDDefine.LoadingUI_UpdateProgress, this, displayProgress);
                     yield return new WaitForEndOfFrame();
                 }
                 yield return new WaitForEndOfFrame();
@@ -138,7 +138,7 @@ namespace GalriLor
             while (displayProgress < toProgress)
             {
                 displayProgress++;
-                Singleton<EventCenter>.Instance.SendEvent("LoadingUI_UpdateProgress", this, displayProgress);
+                Singleton<EventCenter>.Instance.SendEvent(EventIDDefine.LoadingUI_UpdateProgress, this, displayProgress);
                 yield return new WaitForEndOfFrame();
             }
             m_asyncOp.allowSceneActivation = true;

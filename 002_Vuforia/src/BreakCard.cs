@@ -194,7 +194,7 @@ public class BreakCard : Singleton<BreakCard>
             }
             // The fire listener is added only on the rocket path. Its id key means a repeated
             // break does not add a second handler.
-            RigisterListener("DetailUI_NotifyFireRocket", OnFire);
+            RigisterListener(EventIDDefine.DetailUI_NotifyFireRocket, OnFire);
         }
         else
         {
@@ -223,7 +223,7 @@ public class BreakCard : Singleton<BreakCard>
         Singleton<GlobalMark>.Instance.IsBreakCard = true;
 
         // hide ui
-        Singleton<EventCenter>.Instance.SendEvent("ScanUI_JumpDetailUI");
+        Singleton<EventCenter>.Instance.SendEvent(EventIDDefine.ScanUI_JumpDetailUI);
 
         // hide image targets
         foreach (GameObject item in m_dicImageTargets.Values)
@@ -242,7 +242,7 @@ public class BreakCard : Singleton<BreakCard>
     {
         // The camera is reset at the end of the frame (see CameraControl), so the model is
         // enlarged against the reset camera.
-        Singleton<EventCenter>.Instance.SendEvent(new EventMessage("Camera_Reset"));
+        Singleton<EventCenter>.Instance.SendEvent(new EventMessage(EventIDDefine.Camera_Reset));
 
         if(m_obj)
         {
@@ -273,9 +273,9 @@ public class BreakCard : Singleton<BreakCard>
 
             // The fire-end listener is registered before playback starts, so an end event is never
             // sent before anyone listens.
-            RigisterListener("Rocket_FireEnd", OnFireEnd);
+            RigisterListener(EventIDDefine.Rocket_FireEnd, OnFireEnd);
 
-            Singleton<EventCenter>.Instance.SendEvent(new EventMessage("Camera_Reset"));
+            Singleton<EventCenter>.Instance.SendEvent(new EventMessage(EventIDDefine.Camera_Reset));
 
             // add clip script
             RocketMonoBehaviour mono = tf.GetComponent<RocketMonoBehaviour>();
@@ -317,7 +317,7 @@ public class BreakCard : Singleton<BreakCard>
         // rocket stays visible.
         if(m_rocketAnimator != null)
         {
-            RigisterListener("RocketAnimator_End", OnRocketAnimatorEnd);
+            RigisterListener(EventIDDefine.RocketAnimator_End, OnRocketAnimatorEnd);
 
             if(m_obj != null)
                 m_obj.SetActive(false);
@@ -351,7 +351,7 @@ public class BreakCard : Singleton<BreakCard>
         }
         else
         {
-            RigisterListener("Roboot_StartPlayEnd", OnStartPlayEnd);
+            RigisterListener(EventIDDefine.Roboot_StartPlayEnd, OnStartPlayEnd);
 
             m_roboot.SetActive(true);
 
@@ -375,7 +375,7 @@ public class BreakCard : Singleton<BreakCard>
         {
             // The start-play listener is registered only once the asset has loaded. A failed load
             // leaves the model at its card-sized placement.
-            RigisterListener("Roboot_StartPlayEnd", OnStartPlayEnd);
+            RigisterListener(EventIDDefine.Roboot_StartPlayEnd, OnStartPlayEnd);
     
             m_roboot = GameObject.Instantiate(item.ResAsset) as GameObject;
 

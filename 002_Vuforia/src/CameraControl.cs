@@ -16,14 +16,14 @@ public class CameraControl : MonoBase
 
         m_cameraTransform = Camera.main.transform;
 
-        RegisterMessage("Camera_Reset", OnEvent);
+        RegisterMessage(EventIDDefine.Camera_Reset, OnEvent);
     }
 
     void OnEvent(EventMessage evt)
     {
         switch(evt.EventID)
         {
-            case "Camera_Reset":
+            case EventIDDefine.Camera_Reset:
                 OnCameraReset(evt);
             break;
             default:

@@ -26,7 +26,7 @@ public class CameraUI : UIBase {
         InitCom();
         // Events are subscribed only after the prefab has loaded, so a capture result cannot
         // arrive before the buttons exist.
-        listRst = new List<string> { "CameraUI_TakeComplete" };
+        listRst = new List<string> { EventIDDefine.CameraUI_TakeComplete };
         RegisterEvent();
     }
 
@@ -77,7 +77,7 @@ public class CameraUI : UIBase {
 
         switch (evt.EventID)
         {
-            case "CameraUI_TakeComplete":
+            case EventIDDefine.CameraUI_TakeComplete:
                 TakeComplete(evt);
                 break;
             default:

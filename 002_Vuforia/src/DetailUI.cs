@@ -109,7 +109,7 @@ public class DetailUI : UIBase
 
             // Speech resumes only when this panel was not opened from ScanUI.
             if (!m_lastName.Equals(UIDefine.ScanUI))
-                SendEvent("Roboot_ResumSpeak");
+                SendEvent(EventIDDefine.Roboot_ResumSpeak);
         }
         m_toggle = (FindChildByPath(UIDefine.DetailUI_LanguageToggle)).GetComponent<Toggle>();
         if (m_toggle != null)
@@ -168,7 +168,7 @@ public class DetailUI : UIBase
         }
         m_isCanRead = false;
         Singleton<EnumeratorManager>.Instance.StartCoroutine(OnChangeReadState(), this);
-        SendEvent("Roboot_Read", this, m_isEnglish);
+        SendEvent(EventIDDefine.Roboot_Read, this, m_isEnglish);
     }
 
     IEnumerator OnChangeReadState ()
@@ -214,7 +214,7 @@ public class DetailUI : UIBase
             return;
         }
         m_isFired = true;
-        SendEvent("DetailUI_NotifyFireRocket");
+        SendEvent(EventIDDefine.DetailUI_NotifyFireRocket);
     }
 
     void OnLanguageChanged(bool isOn)
@@ -251,7 +251,7 @@ public class DetailUI : UIBase
         base.OnEvent(evt);
         switch (evt.EventID)
         {
-            case "MusicPlayFinish":
+            case EventIDDefine.MusicPlayFinish:
                 OnStartTimeOut(evt);
                 break;
             default:
@@ -349,6 +349,6 @@ public class DetailUI : UIBase
     {
         base.DoBeforeRemove();
         Singleton<EnumeratorManager>.Instance.StopAllCoroutines(this);
-        SendEvent("Roboot_StopSpeak");
+        SendEvent(EventIDDefine.Roboot_StopSpeak);
     }
 }

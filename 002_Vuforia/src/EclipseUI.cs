@@ -95,7 +95,7 @@ public class EclipseUI : UIBase
         backBtn.ClickCallBack += OnBackBtnCallBack;
         
         // Subscribes to clip-finished events; they drive the eclipse step sequence.
-        listRst = new List<string> { "MusicPlayFinish" };
+        listRst = new List<string> { EventIDDefine.MusicPlayFinish };
         RegisterEvent();
     }
 
@@ -127,7 +127,7 @@ public class EclipseUI : UIBase
 
         switch(evt.EventID)
         {
-            case "MusicPlayFinish":
+            case EventIDDefine.MusicPlayFinish:
                 OnMusicPlayEnd(evt);
                 break;
         }

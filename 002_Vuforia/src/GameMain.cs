@@ -78,7 +78,7 @@ public class GameMain : MonoBehaviour
         // Only the exact string "success" closes the share UI. Any other result is ignored.
         if (msg == "success")
         {
-            Singleton<EventCenter>.Instance.SendEvent("ShareUI_CloseSelf");
+            Singleton<EventCenter>.Instance.SendEvent(EventIDDefine.ShareUI_CloseSelf);
         }
     }
 

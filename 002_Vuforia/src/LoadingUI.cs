@@ -33,7 +33,7 @@ public class LoadingUI : UIBase
         // Starts slightly above zero so the slider shows as begun before the first progress event.
         m_progressSlider.SliderProgress = 0.01f;
 
-        listRst = new List<string> { "LoadingUI_UpdateProgress" };
+        listRst = new List<string> { EventIDDefine.LoadingUI_UpdateProgress };
         RegisterEvent();
 
         // Scene name comes from global state set before this screen opens.
@@ -68,7 +68,7 @@ public class LoadingUI : UIBase
 
         switch(evt.EventID)
         {
-            case "LoadingUI_UpdateProgress":
+            case EventIDDefine.LoadingUI_UpdateProgress:
                 // Progress arrives as an integer percentage; for example, 45 becomes 0.45 on the
                 // slider.
                 float data = evt.GetContent<int>() / 100.0f;
@@ -85,12 +85,12 @@ public class LoadingUI : UIBase
     {
         switch (m_SceneName)
         {
-            case "Main":
+            case GlobalString.MainScene:
                 Singleton<UIManager>.Instance.AddUI<StartUI>();
                 Singleton<UIManager>.Instance.RemoveUI<LoadingUI>();
                 break;
 
-            case "ARScene":
+            case GlobalString.ARScene:
                 Singleton<UIManager>.Instance.AddUI<ScanUI>();
                 Singleton<UIManager>.Instance.RemoveUI<LoadingUI>();
                 break;

@@ -64,7 +64,7 @@ public class QRCodeUI : UIBase
         listRst = new List<string>();
         // Only events listed here reach OnEvent after RegisterEvent, so the scanner's tip updates
         // depend on this entry.
-        listRst.Add("QRCodeUI_RefreshTip");
+        listRst.Add(EventIDDefine.QRCodeUI_RefreshTip);
 
         RegisterEvent();
     }
@@ -95,7 +95,7 @@ public class QRCodeUI : UIBase
         base.OnEvent(evt);
         switch (evt.EventID)
         {
-            case "QRCodeUI_RefreshTip":
+            case EventIDDefine.QRCodeUI_RefreshTip:
                 string strTip = evt.GetContent<string>();
                 OnRefreshTipText(strTip);
                 break;

@@ -24,10 +24,10 @@ public class RobootControl : MonoBase
     private void Awake()
     {
         m_robootAnimation = transform.GetComponent<Animation>();
-        this.RegisterMessage("MusicPlayFinish", OnEvent);
-        this.RegisterMessage("Roboot_Read", OnEvent);
-        this.RegisterMessage("Roboot_StopSpeak", OnEvent);
-        this.RegisterMessage("Roboot_ResumSpeak", OnEvent);
+        this.RegisterMessage(EventIDDefine.MusicPlayFinish, OnEvent);
+        this.RegisterMessage(EventIDDefine.Roboot_Read, OnEvent);
+        this.RegisterMessage(EventIDDefine.Roboot_StopSpeak, OnEvent);
+        this.RegisterMessage(EventIDDefine.Roboot_ResumSpeak, OnEvent);
     }
 
     /// <summary>
@@ -213,16 +213,16 @@ public class RobootControl : MonoBase
         }
         switch (evt.EventID)
         {
-            case "MusicPlayFinish":
+            case EventIDDefine.MusicPlayFinish:
                 OnSpeakOver(evt);
                 break;
-            case "Roboot_Read":
+            case EventIDDefine.Roboot_Read:
                 OnRead(evt);
                 break;
-            case "Roboot_StopSpeak":
+            case EventIDDefine.Roboot_StopSpeak:
                 OnStopSpeak(evt);
                 break;
-            case "Roboot_ResumSpeak":
+            case EventIDDefine.Roboot_ResumSpeak:
                 OnResumSpeak(evt);
                 break;
         }
@@ -252,7 +252,7 @@ public class RobootControl : MonoBase
         // The end of the public01 intro frees the rocket and starts narration from the first clip.
         if (_name.Equals("public01"))
         {
-            Singleton<EventCenter>.Instance.SendEvent(new EventMessage("Roboot_StartPlayEnd"));  //通知火箭自由
+            Singleton<EventCenter>.Instance.SendEvent(new EventMessage(EventIDDefine.Roboot_StartPlayEnd));  //通知火箭自由
             m_index = 0;
             Speak();
         }

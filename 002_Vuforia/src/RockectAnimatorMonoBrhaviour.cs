@@ -33,6 +33,6 @@ public class RockectAnimatorMonoBrhaviour : MonoBehaviour
     public void OnFireEnd()
     {
         Debug.Log("xxxxxxxxxxxxxxxxxxxxxxxxxxxxxxxxxxx");
-        Singleton<EventCenter>.Instance.SendEvent(new EventMessage("RocketAnimator_End")); //发布火舌热力尾巴动画结束消息
+        Singleton<EventCenter>.Instance.SendEvent(new EventMessage(EventIDDefine.RocketAnimator_End)); //发布火舌热力尾巴动画结束消息
     }
 }

@@ -21,6 +21,6 @@ public class RocketMonoBehaviour : MonoBehaviour
     public void OnFireEnd()
     {
         // Called by an animation event when the launch animation ends.
-        Singleton<EventCenter>.Instance.SendEvent(new EventMessage("Rocket_FireEnd"));      //发布火箭起飞结束事件
+        Singleton<EventCenter>.Instance.SendEvent(new EventMessage(EventIDDefine.Rocket_FireEnd));      //发布火箭起飞结束事件
     }
 }

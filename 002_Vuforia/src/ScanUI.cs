@@ -66,7 +66,7 @@ public class ScanUI : UIBase
     {
         // Card data is cleared before loading "Main" so the next scan session starts empty.
         Singleton<BreakCard>.Instance.ClearData();
-        Singleton<GlobalMark>.Instance.SceneName = "Main";
+        Singleton<GlobalMark>.Instance.SceneName = GlobalString.MainScene;
         Singleton<UIManager>.Instance.AddUI<LoadingUI>();
         Singleton<UIManager>.Instance.RemoveUI<ScanUI>();
     }

@@ -125,7 +125,7 @@ public class ScreenCapture : Singleton<ScreenCapture>
         if (IsFileExistByPath(_name))
         {
             UpdateDCIM(_name);
-            Singleton<EventCenter>.Instance.SendEvent("CameraUI_TakeComplete", this, _name);
+            Singleton<EventCenter>.Instance.SendEvent(EventIDDefine.CameraUI_TakeComplete, this, _name);
         }
         // Stops every coroutine tied to this capture object, including ones still pending.
         Singleton<EnumeratorManager>.Instance.StopAllCoroutines(this);

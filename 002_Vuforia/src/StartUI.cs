@@ -80,7 +80,7 @@ public class StartUI : UIBase {
         else
         {
             Singleton<UIManager>.Instance.RemoveUI<StartUI>();
-            Singleton<GlobalMark>.Instance.SceneName = "ARScene";
+            Singleton<GlobalMark>.Instance.SceneName = GlobalString.ARScene;
             Singleton<UIManager>.Instance.AddUI<LoadingUI>();
         }
     }

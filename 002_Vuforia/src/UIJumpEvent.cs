@@ -26,9 +26,9 @@ public class UIJumpEvent : Singleton<UIJumpEvent>
         // but falls to default and does nothing.
         m_eventList = new List<string>()
         {
-            "ScanUI_JumpDetailUI",
-            "QRCodeUI_JumpLoadingUI",
-            "ShareUI_CloseSelf"
+            EventIDDefine.ScanUI_JumpDetailUI,
+            EventIDDefine.QRCodeUI_JumpLoadingUI,
+            EventIDDefine.ShareUI_CloseSelf
         };
         RegisterEvent();
     }
@@ -80,15 +80,15 @@ public class UIJumpEvent : Singleton<UIJumpEvent>
     {
         switch (evt.EventID)
         {
-            case "ScanUI_JumpDetailUI":
+            case EventIDDefine.ScanUI_JumpDetailUI:
                 ScanUI_to_DetailUI();
                 break;
 
-            case "QRCodeUI_JumpLoadingUI":
+            case EventIDDefine.QRCodeUI_JumpLoadingUI:
                 QRcodeUI_to_LoadingUI();
                 break;
 
-            case "ShareUI_CloseSelf":
+            case EventIDDefine.ShareUI_CloseSelf:
                 ShareUI_CloseSelf();
                 break;
 
@@ -121,7 +121,7 @@ public class UIJumpEvent : Singleton<UIJumpEvent>
     {
         // The scene name is set before LoadingUI is added, so it is already in place when that
         // screen is created.
-        GlobalMark.Instance.SceneName = "ARScene";
+        GlobalMark.Instance.SceneName = GlobalString.ARScene;
         UIManager.Instance.AddUI<LoadingUI>();
         //关闭当前界面
         UIManager.Instance.RemoveUI<QRCodeUI>();
