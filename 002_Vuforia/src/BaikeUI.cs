@@ -7,7 +7,7 @@ using UnityEngine.UI;
 public class BaikeUI : UIBase {
     protected override void PreLoadUI()
     {
-        Singleton<ResourceManager>.Instance.AddLoadItem("UI/BaikeUI", new ResLoadCallBack(LoadBack), ResourceType.ASSET_PREFAB);
+        Singleton<ResourceManager>.Instance.AddLoadItem("UI/BaikeUI", LoadBack, ResourceType.ASSET_PREFAB);
     }
 
     public void LoadBack(LoadItem item)

@@ -15,7 +15,7 @@ public class CameraUI : UIBase {
     }
     protected override void PreLoadUI()
     {
-        Singleton<ResourceManager>.Instance.AddLoadItem("UI/CameraUI", new ResLoadCallBack(LoadBack), ResourceType.ASSET_PREFAB);
+        Singleton<ResourceManager>.Instance.AddLoadItem("UI/CameraUI", LoadBack, ResourceType.ASSET_PREFAB);
     }
 
     public void LoadBack(LoadItem item)

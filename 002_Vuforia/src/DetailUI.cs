@@ -44,7 +44,7 @@ public class DetailUI : UIBase
 
     protected override void PreLoadUI()
     {
-        Singleton<ResourceManager>.Instance.AddLoadItem("UI/DetailUI", new ResLoadCallBack(LoadBack), ResourceType.ASSET_PREFAB);
+        Singleton<ResourceManager>.Instance.AddLoadItem("UI/DetailUI", LoadBack, ResourceType.ASSET_PREFAB);
     }
 
     public void LoadBack(LoadItem item)
@@ -72,8 +72,8 @@ public class DetailUI : UIBase
         UIComponent fireBtn = FindComponent(UIDefine.DetailUI_FireBtn);
         m_readBtn = FindComponent(UIDefine.DetailUI_ReadBtn);
 
-        if (GalriLor.Singleton<GlobalData>.Instance.CurStarName.ToUpper().Equals("SUN")
-        || GalriLor.Singleton<GlobalData>.Instance.CurStarName.ToUpper().Equals("MOON"))
+        if (Singleton<GlobalData>.Instance.CurStarName.ToUpper().Equals("SUN")
+        || Singleton<GlobalData>.Instance.CurStarName.ToUpper().Equals("MOON"))
         {
             rsBtn.UIGameObj.SetActive(true);
             rsBtn.ClickCallBack += OnRishiBtnCallBack;
@@ -84,7 +84,7 @@ public class DetailUI : UIBase
             rsBtn.ClickCallBack -= OnRishiBtnCallBack;
         }
 
-        if (GalriLor.Singleton<GlobalData>.Instance.CurStarName.ToUpper().Equals("ROCKET01"))
+        if (Singleton<GlobalData>.Instance.CurStarName.ToUpper().Equals("ROCKET01"))
         {
             rsBtn.UIGameObj.SetActive(false);
             rsBtn.ClickCallBack -= OnRishiBtnCallBack;
@@ -103,7 +103,7 @@ public class DetailUI : UIBase
             fireBtn.UIGameObj.SetActive(false);
             fireBtn.ClickCallBack -= OnFireBtnCallBack;
             m_readBtn.UIGameObj.SetActive(true);
-            m_readBtn.SetImage(GalriLor.Singleton<GlobalData>.Instance.GetStarBtnSprite(GalriLor.Singleton<GlobalData>.Instance.CurStarName, m_isEnglish));
+            m_readBtn.SetImage(Singleton<GlobalData>.Instance.GetStarBtnSprite(Singleton<GlobalData>.Instance.CurStarName, m_isEnglish));
             m_readBtn.ClickCallBack += OnReadBtnCallBack;
             m_readBtn.IsPlayAudioEffect = false;
 
@@ -132,8 +132,8 @@ public class DetailUI : UIBase
     {
         m_audioList.Clear();
         List<AudioInfo> infos = null;
-        AudioGroup gp = GalriLor.Singleton<GlobalData>.Instance.GetAudioGroup();
-        if (GalriLor.Singleton<AudioManager>.Instance.StarAudio.TryGetValue(gp,out infos))
+        AudioGroup gp = Singleton<GlobalData>.Instance.GetAudioGroup();
+        if (Singleton<AudioManager>.Instance.StarAudio.TryGetValue(gp,out infos))
         {
             if (infos != null)
             {
@@ -224,7 +224,7 @@ public class DetailUI : UIBase
         Singleton<GameDataManager>.Instance.GetSetData().ChangeEnglishFlag(isOn);
         if (m_readBtn != null)
         {
-            m_readBtn.SetImage(GalriLor.Singleton<GlobalData>.Instance.GetStarBtnSprite(GalriLor.Singleton<GlobalData>.Instance.CurStarName, m_isEnglish));
+            m_readBtn.SetImage(Singleton<GlobalData>.Instance.GetStarBtnSprite(Singleton<GlobalData>.Instance.CurStarName, m_isEnglish));
         }
     }
 
@@ -297,7 +297,7 @@ public class DetailUI : UIBase
             return;
         }
         int i = m_index % count;
-        GalriLor.Singleton<AudioManager>.Instance.AddMusic(m_audioList[i]);
+        Singleton<AudioManager>.Instance.AddMusic(m_audioList[i]);
         m_index += 1;
     }
 
@@ -306,7 +306,7 @@ public class DetailUI : UIBase
     /// </summary>
     void StopMusic()
     {
-        if (GalriLor.Singleton<AudioManager>.Instance.IsMusicPlaying("public01"))
+        if (Singleton<AudioManager>.Instance.IsMusicPlaying("public01"))
         {
             m_index = -1;
             Singleton<AudioManager>.Instance.StopMusic("public01");
@@ -317,16 +317,16 @@ public class DetailUI : UIBase
             return;
         }
         string str = m_audioList[i % m_audioList.Count];
-        if (GalriLor.Singleton<AudioManager>.Instance.IsMusicPlaying(str))
+        if (Singleton<AudioManager>.Instance.IsMusicPlaying(str))
         {
-            GalriLor.Singleton<AudioManager>.Instance.StopMusic(str);
+            Singleton<AudioManager>.Instance.StopMusic(str);
         }
         m_index = -1;
     }
 
     bool IsMusicPlaying ()
     {
-        if (GalriLor.Singleton<AudioManager>.Instance.IsMusicPlaying("public01"))
+        if (Singleton<AudioManager>.Instance.IsMusicPlaying("public01"))
         {
             return true;
         }
@@ -334,7 +334,7 @@ public class DetailUI : UIBase
         if (i >= 0)
         {
             string str = m_audioList[i % m_audioList.Count];
-            if (GalriLor.Singleton<AudioManager>.Instance.IsMusicPlaying(str))
+            if (Singleton<AudioManager>.Instance.IsMusicPlaying(str))
             {
                 return true;
             }

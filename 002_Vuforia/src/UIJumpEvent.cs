@@ -15,8 +15,6 @@ public class UIJumpEvent : Singleton<UIJumpEvent>
 
     private List<string> m_eventList;
 
-    private static Dictionary<string, int> bd;
-
     /// <summary>
     /// 初始化
     /// </summary>
