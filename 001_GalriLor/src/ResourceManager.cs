@@ -95,8 +95,7 @@ namespace GalriLor
 
         public LoadItem GetCacheRes(string resID)
         {
-            LoadItem item = Singleton<ResourceCacheManager>.Instance.GetCacheRes(resID);
-            return item;
+            return Singleton<ResourceCacheManager>.Instance.GetCacheRes(resID);
         }
 
         /// <summary>

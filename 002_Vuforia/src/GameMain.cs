@@ -85,6 +85,6 @@ public class GameMain : MonoBehaviour
     void SetNotLockScreen()
     {
         // Keeps the screen from dimming or locking while the app runs.
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
     }
 }

@@ -77,7 +77,7 @@ public class ModelRotateOp : MonoBehaviour
     {
         // Must run before any DragX/DragY read. Otherwise the divisor stays at its initial 1 and
         // rotation is far too fast.
-        m_screenSize = (float)Math.Min(Screen.width, Screen.height);
+        m_screenSize = Math.Min(Screen.width, Screen.height);
         Vector3 angles = transform.eulerAngles;
         x = angles.y;
         y = angles.x;
@@ -128,23 +128,18 @@ public class ModelRotateOp : MonoBehaviour
 
         Space _space = isRotateSelf ? Space.Self : Space.World;
 
-        Vector3 _currVec = m_tram.eulerAngles;
-
-        Vector3 _desc = _currVec;
         Vector3 rotVec = new Vector3(0f, y, 0f);
         // Up-down rotation, about the X axis, is applied only when isRotateX is true.
         if (isRotateX == true)
         {
             rotVec.x = -x;
         }
-        _desc = Vector3.Slerp(_desc,rotVec, 0.2f);
         m_tram.Rotate(rotVec, _space);
     }
     public static float DampenFactor(float dampening, float elapsed)
     {
         // Gives 1 - e^(-d*t), which climbs from 0 toward 1. For example, d=10 and t=0.1 gives
         // about 0.63.
-        float value = 1f - Mathf.Pow(2.7182817f, -dampening * elapsed);
-        return value;
+        return 1f - Mathf.Pow(2.7182817f, -dampening * elapsed);
     }
 }

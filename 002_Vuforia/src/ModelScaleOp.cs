@@ -25,7 +25,7 @@ public class ModelScaleOp : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        if ((bool)this.GetComponent<Rigidbody>())
+        if (this.GetComponent<Rigidbody>())
         {
             GetComponent<Rigidbody>().freezeRotation = true;
         }
@@ -95,7 +95,7 @@ public class ModelScaleOp : MonoBehaviour
     private void SetNewScale(Vector3 nScale)
     {
         // Scale is limited to 0.3x..2x of the starting scale, judged on the X component only.
-        if (nScale.x > oldScale.x * 2)
+        if (nScale.x > oldScale.x * maxScale)
         {
             nScale = oldScale * maxScale;
         }

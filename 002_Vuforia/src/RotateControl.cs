@@ -19,7 +19,7 @@ public class RotateControl : MonoBehaviour
     {
         // Must run before any DragX/DragY read. Otherwise the divisor is 0 and division gives
         // infinity or NaN.
-        m_screenSize = (float)System.Math.Min(Screen.width, Screen.height);
+        m_screenSize = System.Math.Min(Screen.width, Screen.height);
         List<Transform> _rotateTranList = new List<Transform>();
         GlobalUtils.FindGameObjectsWithTagRecursive(this.transform, GlobalUtils.RotateTag, ref _rotateTranList);
         if (_rotateTranList.Count > 0)

@@ -42,8 +42,7 @@ public class SetData
 
     public string EnglishFlagToString ()
     {
-        string str = (m_englishFlag).ToString();
-        return str;
+        return m_englishFlag.ToString();
     }
 
     /// <summary>
