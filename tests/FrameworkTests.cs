@@ -64,7 +64,7 @@ public class FrameworkTests
     }
 }
 
-public class FrameworkJobTests
+public class FrameworkServiceTests
 {
     [Fact]
     public void AnAssetBundleLoadsThroughWWWFromTheAppsPackageAndALaterRequestJoinsIt()

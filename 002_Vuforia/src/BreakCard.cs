@@ -289,11 +289,11 @@ public class BreakCard : Singleton<BreakCard>
 
             // The event is added to the shared clip once, at the clip's full length, so its end
             // handler is called once when playback finishes.
-            AnimationEvent evnet = new AnimationEvent();
-            evnet.time = anim["fire"].length;
-            evnet.functionName = "OnFireEnd";
-            if (!System.Array.Exists(anim.GetClip("fire").events, e => e.functionName == evnet.functionName))
-                anim.GetClip("fire").AddEvent(evnet);
+            AnimationEvent endEvent = new AnimationEvent();
+            endEvent.time = anim["fire"].length;
+            endEvent.functionName = "OnFireEnd";
+            if (!System.Array.Exists(anim.GetClip("fire").events, e => e.functionName == endEvent.functionName))
+                anim.GetClip("fire").AddEvent(endEvent);
 
 
             if (tf != null && tf.GetComponent<Animation>() != null)
@@ -355,11 +355,11 @@ public class BreakCard : Singleton<BreakCard>
 
             m_roboot.SetActive(true);
 
-            RobootControl robootContorl = m_roboot.GetComponent<RobootControl>();
+            RobootControl robootControl = m_roboot.GetComponent<RobootControl>();
 
-            if (robootContorl == null)
+            if (robootControl == null)
             {
-                robootContorl = m_roboot.AddComponent<RobootControl>();
+                robootControl = m_roboot.AddComponent<RobootControl>();
             }
         }
     }
@@ -389,11 +389,11 @@ public class BreakCard : Singleton<BreakCard>
 
             tf.localScale = new Vector3(1f, 1f, 1f);
 
-            RobootControl robootContorl = m_roboot.GetComponent<RobootControl>();
+            RobootControl robootControl = m_roboot.GetComponent<RobootControl>();
 
-            if (robootContorl == null)
+            if (robootControl == null)
             {
-                robootContorl = m_roboot.AddComponent<RobootControl>();
+                robootControl = m_roboot.AddComponent<RobootControl>();
             }
         }
     }
@@ -442,11 +442,11 @@ public class BreakCard : Singleton<BreakCard>
 
         if (m_roboot != null)
         {
-            RobootControl robootContorl = m_roboot.GetComponent<RobootControl>();
-            if (robootContorl != null)
+            RobootControl robootControl = m_roboot.GetComponent<RobootControl>();
+            if (robootControl != null)
             {
-                robootContorl.UnRegisterAllMessage();
-                GameObject.Destroy(robootContorl);
+                robootControl.UnRegisterAllMessage();
+                GameObject.Destroy(robootControl);
             }
 
             GameObject.Destroy(m_roboot);

@@ -11,7 +11,7 @@ public class EclipseUI : UIBase
     private RenderTexture m_renderTexture;
     private GameObject m_object;
     private EclipseMono m_eclipseMono;
-    private MoonEclipseMono m_monnEclipseMono;
+    private MoonEclipseMono m_moonEclipseMono;
     private string m_name = string.Empty;
     private string m_resRishiName = "Eclipses/Rishi";
     private string m_resYueshiName = "Eclipses/Yueshi";
@@ -70,7 +70,7 @@ public class EclipseUI : UIBase
             }
             else
             {
-                m_monnEclipseMono = m_object.GetComponent<MoonEclipseMono>();
+                m_moonEclipseMono = m_object.GetComponent<MoonEclipseMono>();
             }
         }
     }
@@ -145,9 +145,9 @@ public class EclipseUI : UIBase
             m_eclipseMono.OnMusicPlayEnd(name);
         }
 
-        if(m_monnEclipseMono != null)
+        if(m_moonEclipseMono != null)
         {
-            m_monnEclipseMono.OnMusicPlayEnd(name);
+            m_moonEclipseMono.OnMusicPlayEnd(name);
         }
     }
 }

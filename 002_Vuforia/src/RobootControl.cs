@@ -40,7 +40,7 @@ public class RobootControl : MonoBase
         m_index = 0;
         InItAudioList();
         StartAudio();
-        StartAndSpeed();
+        StartAndSpeak();
     }
 
     // Use this for initialization
@@ -91,7 +91,7 @@ public class RobootControl : MonoBase
     }
 
     //起飞和开始说话
-    private void StartAndSpeed()
+    private void StartAndSpeak()
     {
         m_robootAnimation.Play("start");
         // Queued so that speak starts only after start finishes.

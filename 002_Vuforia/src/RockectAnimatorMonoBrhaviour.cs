@@ -15,12 +15,12 @@ public class RockectAnimatorMonoBrhaviour : MonoBehaviour
         AnimationClip[] _clips = _animator.runtimeAnimatorController.animationClips;        //动作播放结束添加动作播放结束回调函数
         if (_clips.Length > 0 && _clips[0] != null)
         {
-            AnimationEvent _evnet = new AnimationEvent();
-            _evnet.time = _clips[0].length;
-            _evnet.functionName = "OnFireEnd";
+            AnimationEvent _endEvent = new AnimationEvent();
+            _endEvent.time = _clips[0].length;
+            _endEvent.functionName = "OnFireEnd";
             // AddEvent changes the shared clip, so an Awake adds the event only when no earlier one did.
-            if (!System.Array.Exists(_clips[0].events, e => e.functionName == _evnet.functionName))
-                _clips[0].AddEvent(_evnet);
+            if (!System.Array.Exists(_clips[0].events, e => e.functionName == _endEvent.functionName))
+                _clips[0].AddEvent(_endEvent);
         }
         this.gameObject.SetActive(false);
     }
