@@ -6,7 +6,7 @@ public class TestAndroid : MonoBehaviour
     /// <summary>
     /// Frame counter that wraps back to 0 at 50, so it stays within 0..49.
     /// </summary>
-    int s = 0;
+    int frameCount = 0;
 
     public GameObject buttonopenWX;
 
@@ -24,10 +24,10 @@ public class TestAndroid : MonoBehaviour
     // Update is called once per frame
     void Update ()
     {
-        s++;
-        if (s >= 50)
+        frameCount++;
+        if (frameCount >= 50)
         {
-            s = 0;
+            frameCount = 0;
         }
 	}
 

@@ -70,8 +70,8 @@ public class TestRotate : MonoBehaviour
                 {
                     // 60 / (1 / dt) equals 60 * dt. That gives 1 at 60 fps and 2 at 30 fps, which
                     // evens out the drag speed across frame rates.
-                    float deltaTime = 60f / (1f / Time.deltaTime);
-                    return t.deltaPosition.x * t.deltaTime * deltaTime / m_screenSize;
+                    float scaleTime = 60f / (1f / Time.deltaTime);
+                    return t.deltaPosition.x * t.deltaTime * scaleTime / m_screenSize;
                 }
                 else return 0;
             }
@@ -94,8 +94,8 @@ public class TestRotate : MonoBehaviour
                 Touch t = ts[0];
                 if (t.phase == TouchPhase.Moved)
                 {
-                    float deltaTime = 60f / (1f / Time.deltaTime);
-                    return t.deltaPosition.y * t.deltaTime * deltaTime / m_screenSize;
+                    float scaleTime = 60f / (1f / Time.deltaTime);
+                    return t.deltaPosition.y * t.deltaTime * scaleTime / m_screenSize;
 
                 }
                 else return 0;

@@ -192,7 +192,7 @@ public class ZxingTestTest : MonoBehaviour
             int rh = (int)((r1.height / 720f) * Screen.height);
             if (flag)
             {
-                StartCoroutine(ss(rw, rh));
+                StartCoroutine(CaptureFrame(rw, rh));
             }
         }
 
@@ -206,9 +206,9 @@ public class ZxingTestTest : MonoBehaviour
         // Re-encodes the last decoded text into the 256x256 texture once per successful decode.
         if (shouldEncodeNow && result != null)
         {
-            Color32[] ss = Encode(result, encoded.width, encoded.height);
+            Color32[] pixels = Encode(result, encoded.width, encoded.height);
 
-            encoded.SetPixels32(ss);
+            encoded.SetPixels32(pixels);
             encoded.Apply();
             shouldEncodeNow = false;
 
@@ -221,26 +221,26 @@ public class ZxingTestTest : MonoBehaviour
         }
     }
 
-    IEnumerator ss(int w, int h)
+    IEnumerator CaptureFrame(int w, int h)
     {
         // ReadPixels must run after rendering finishes, so it waits for the end of the frame.
         yield return new WaitForEndOfFrame();
-        Texture2D tt = new Texture2D(w, h);
+        Texture2D frame = new Texture2D(w, h);
         Debug.Log(" ---------  " + Screen.width + "," + Screen.height);
 
         // Reads w x h pixels starting at 30% and 20% of the screen, measured from the bottom left.
         // The region must fit on screen.
-        tt.ReadPixels(new Rect(Screen.width * 0.3f, Screen.height * 0.2f, w, h), 0, 0, false);
+        frame.ReadPixels(new Rect(Screen.width * 0.3f, Screen.height * 0.2f, w, h), 0, 0, false);
 
 
-        tt.Apply();
+        frame.Apply();
 
         // The size is set before the frame, which the decode thread takes as soon as c is set.
         cw = w;
         ch = h;
 
-        c = tt.GetPixels32();
-        Destroy(tt);
+        c = frame.GetPixels32();
+        Destroy(frame);
     }
 
     private void DecodeQR()
