@@ -38,7 +38,7 @@ public class RobootControl : MonoBase
         m_robootState = RobootState.State_StartAndSpeak;
         m_isChangeDisplay = false;
         m_index = 0;
-        InItAudioList();
+        InitAudioList();
         StartAudio();
         StartAndSpeak();
     }
@@ -53,7 +53,7 @@ public class RobootControl : MonoBase
     /// NAME-CN and NAME-EN entries are kept apart as read-aloud names. All other entries become
     /// narration in list order.
     /// </summary>
-    private void InItAudioList()
+    private void InitAudioList()
     {
         m_audioList.Clear();
         List<AudioInfo> _audioInfoList = null;
