@@ -292,8 +292,7 @@ public class BreakCard : Singleton<BreakCard>
             AnimationEvent endEvent = new AnimationEvent();
             endEvent.time = anim["fire"].length;
             endEvent.functionName = "OnFireEnd";
-            if (!System.Array.Exists(anim.GetClip("fire").events, e => e.functionName == endEvent.functionName))
-                anim.GetClip("fire").AddEvent(endEvent);
+            anim.GetClip("fire").AddEventOnce(endEvent);
 
 
             if (tf != null && tf.GetComponent<Animation>() != null)

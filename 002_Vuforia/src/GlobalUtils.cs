@@ -40,4 +40,15 @@ public static class GlobalUtils
         }
     }
 
+    /// <summary>
+    /// A clip is shared by every object that plays it, so the event is added only when none with
+    /// its function name is there yet.
+    /// </summary>
+    public static void AddEventOnce(this AnimationClip clip, AnimationEvent animEvent)
+    {
+        if (!System.Array.Exists(clip.events, e => e.functionName == animEvent.functionName))
+        {
+            clip.AddEvent(animEvent);
+        }
+    }
 }

@@ -19,8 +19,7 @@ public class RockectAnimatorMonoBrhaviour : MonoBehaviour
             _endEvent.time = _clips[0].length;
             _endEvent.functionName = "OnFireEnd";
             // AddEvent changes the shared clip, so an Awake adds the event only when no earlier one did.
-            if (!System.Array.Exists(_clips[0].events, e => e.functionName == _endEvent.functionName))
-                _clips[0].AddEvent(_endEvent);
+            _clips[0].AddEventOnce(_endEvent);
         }
         this.gameObject.SetActive(false);
     }
