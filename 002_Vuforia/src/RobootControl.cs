@@ -289,6 +289,8 @@ public class RobootControl : MonoBase
     private void OnStopSpeak(EventMessage evt)
     {
         m_isChangeDisplay = true;
+        // Stops the pending walk from DelayTime.
+        StopAllCoroutines();
         if (Singleton<AudioManager>.Instance.IsMusicPlaying("public01"))
         {
             Singleton<AudioManager>.Instance.StopMusic("public01");
@@ -298,7 +300,6 @@ public class RobootControl : MonoBase
         int _index = m_index - 1;
         if (_index < 0)
         {
-            StopAllCoroutines();
             return;
         }
         string _name = m_audioList[_index % m_audioList.Count];
@@ -306,8 +307,6 @@ public class RobootControl : MonoBase
         {
             Singleton<AudioManager>.Instance.StopMusic(_name);
         }
-        // Stops the pending walk from DelayTime.
-        StopAllCoroutines();
     }
 
     //继续播放
