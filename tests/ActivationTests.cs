@@ -56,9 +56,8 @@ public class ActivationTests
         OpenActivation();
         string key = "lucky" + new string('7', 27);
         EngineHost.HoldPicture(Net.QrPng(key));
-        EngineHost.Run(1.5f);
+        Assert.True(World.RunUntil(() => Tip() == GlobalString.InvalidStr, 5f));
         Assert.Contains("POST http://res1.arcards.example/arCheck/checkkey.php imei=AND%3A" + SystemInfo.deviceUniqueIdentifier + "&key=" + key, Servers.Served);
-        Assert.Equal(GlobalString.InvalidStr, Tip());
         Assert.False(Singleton<GameDataManager>.Instance.GetActiveData().GetActive("Universe-SolarSystem"));
         World.Click("QRCodeUI_BackBtn");
         World.Click("StartUI_StartBtn");

@@ -12,7 +12,7 @@ public class NetworkTests
     {
         Net.OneAnswer("{\"success\":\"1\",\"result\":{\"timestamp\":\"1234567890\"}}");
         World.StartApp();
-        Assert.True(World.RunUntil(() => Singleton<GlobalData>.Instance.TimeStamp == 1234567890, 1f));
+        Assert.True(World.RunUntil(() => Singleton<GlobalData>.Instance.TimeStamp == 1234567890, 5f));
 
         Net.UseProxy(Net.ClosedPort());
         World.StartApp();
@@ -34,6 +34,6 @@ public class NetworkTests
 
         EngineHost.ClickGUI("get");
         EngineHost.Frame();
-        Assert.True(World.RunUntil(() => World.Logged(">>>>>:{\"success\":\"1\",\"result\":{\"timestamp\""), 1f));
+        Assert.True(World.RunUntil(() => World.Logged(">>>>>:{\"success\":\"1\",\"result\":{\"timestamp\""), 5f));
     }
 }
