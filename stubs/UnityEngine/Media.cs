@@ -255,13 +255,6 @@ namespace UnityEngine
             Array.Copy(colors, m_pixels, Math.Min(colors.Length, m_pixels.Length));
         }
 
-        public byte[] EncodeToPNG()
-        {
-            MemoryStream ms = new MemoryStream();
-            new ImageWriter().WritePng(TopFirstRgba(), width, height, ColorComponents.RedGreenBlueAlpha, ms);
-            return ms.ToArray();
-        }
-
         public byte[] EncodeToJPG()
         {
             MemoryStream ms = new MemoryStream();
